@@ -27,7 +27,7 @@ namespace LorreTro.VirtualFirewall.vFWPowershellAPI.Cmdlets
 
     private string GetServiceConfigPath()
     {
-      return Path.GetDirectoryName(typeof(SecurityManagerPSAPI).Assembly.Location) + "\\galtavex.VirtualFirewall.Manager.exe.config";
+      return Path.Combine(Path.GetDirectoryName(typeof(SecurityManagerPSAPI).Assembly.Location), "galtavex.VirtualFirewall.Manager.exe.config");
     }
   }
 }

@@ -27,7 +27,7 @@ namespace LorreTro.VirtualFirewall.vFWPowershellAPI.Cmdlets
         private string GetServiceConfigPath()
         {
             string driverDir = Path.GetDirectoryName(typeof(SecurityManagerPSAPI).Assembly.Location);
-            return driverDir + "\\galtavex.VirtualFirewall.Manager.exe.config";
+            return Path.Combine(driverDir, "galtavex.VirtualFirewall.Manager.exe.config");
         }
 
         protected WCFClient GetGlobalWCFClient()

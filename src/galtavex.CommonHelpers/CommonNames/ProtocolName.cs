@@ -1,0 +1,13 @@
+namespace LorreTro.CommonHelpers.CommonNames
+{
+    /// <summary>
+    /// Protocols that a rule matches
+    /// </summary>
+    public enum ProtocolName
+    {
+        Any,
+        TCP,
+        UDP,
+        ICMP
+    }
+}
