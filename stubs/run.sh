@@ -6,7 +6,7 @@ set -e
 cd "$(dirname "$0")/.."
 dotnet tool restore >/dev/null
 for project in stubs/VirtualFirewallHost src/galtavex.VirtualFirewall.vFWPowershellAPI; do
-  dotnet build "$project" -nologo -v q -clp:ErrorsOnly >/dev/null || dotnet build "$project" -nologo -v q -clp:ErrorsOnly
+  output=$(dotnet build "$project" -nologo -v q -clp:ErrorsOnly) || { echo "$output"; exit 1; }
 done
 module=src/galtavex.VirtualFirewall.vFWPowershellAPI/bin/Debug/net10.0/galtavex.VirtualFirewall.vFWPowershellAPI.dll
 hostProgram=stubs/VirtualFirewallHost/bin/Debug/net10.0/VirtualFirewallHost.dll

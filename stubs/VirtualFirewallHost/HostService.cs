@@ -106,17 +106,17 @@ namespace LorreTro.VirtualFirewall.Stubs
 
         public void SetMonitoringState(Guid vmId, bool state)
         {
-            foreach (VMState vmState in StatesOf(vmId))
+            foreach (Guid id in MachinesOf(vmId))
             {
-                vmState.MonitoringState = state;
+                _states[id].MonitoringState = state;
             }
         }
 
         public void SetAVCheckState(Guid vmId, bool state)
         {
-            foreach (VMState vmState in StatesOf(vmId))
+            foreach (Guid id in MachinesOf(vmId))
             {
-                vmState.AVCheckState = state;
+                _states[id].AVCheckState = state;
             }
         }
 
@@ -127,7 +127,7 @@ namespace LorreTro.VirtualFirewall.Stubs
 
         public void SetVMSettings(Guid vmId, VMSettings settings)
         {
-            foreach (Guid id in vmId == Constant.AllMachinesId ? _settings.Keys.ToList() : new List<Guid> { vmId })
+            foreach (Guid id in MachinesOf(vmId))
             {
                 _settings[id] = settings;
             }
@@ -213,9 +213,9 @@ namespace LorreTro.VirtualFirewall.Stubs
             return _host.VMs;
         }
 
-        private IEnumerable<VMState> StatesOf(Guid vmId)
+        private IEnumerable<Guid> MachinesOf(Guid vmId)
         {
-            return vmId == Constant.AllMachinesId ? _states.Values : new[] { _states[vmId] };
+            return vmId == Constant.AllMachinesId ? _host.VMs.Select(vm => vm.Id) : new[] { vmId };
         }
 
         private static VMSettings DefaultSettings()
