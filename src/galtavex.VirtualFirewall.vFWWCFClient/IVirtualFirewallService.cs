@@ -22,7 +22,7 @@ namespace LorreTro.VirtualFirewall.vFWWCFClient
 
         [OperationContract]
         void AddIPRule(Guid vmId, Guid ruleId, string name, string description, RuleAction action, TrafficDirection type, ProtocolName protocol,
-            List<IPAddressEndpoint> ipAddresses, Collection<Guid> remoteVMs, List<MACAddressEndpoint> macAddresses, List<Port> localPorts, List<Port> remotePorts, bool applyNow);
+            List<IPAddressEndpoint> ipAddresses, Collection<Guid> remoteVMs, List<MACAddressEndpoint> macAddresses, List<Port> localPorts, List<Port> remotePorts, int priority, bool applyNow);
 
         [OperationContract]
         bool ChangeRule(Guid ruleId, string name, string description, RuleAction? action, TrafficDirection? type, ProtocolName? protocol,

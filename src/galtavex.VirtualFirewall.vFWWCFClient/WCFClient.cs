@@ -32,9 +32,9 @@ namespace LorreTro.VirtualFirewall.vFWWCFClient
         }
 
         public void AddIPRule(Guid vmId, Guid ruleId, string name, string description, RuleAction action, TrafficDirection type, ProtocolName protocol,
-            List<IPAddressEndpoint> ipAddresses, Collection<Guid> remoteVMs, List<MACAddressEndpoint> macAddresses, List<Port> localPorts, List<Port> remotePorts, bool applyNow)
+            List<IPAddressEndpoint> ipAddresses, Collection<Guid> remoteVMs, List<MACAddressEndpoint> macAddresses, List<Port> localPorts, List<Port> remotePorts, int priority, bool applyNow)
         {
-            Channel.AddIPRule(vmId, ruleId, name, description, action, type, protocol, ipAddresses, remoteVMs, macAddresses, localPorts, remotePorts, applyNow);
+            Channel.AddIPRule(vmId, ruleId, name, description, action, type, protocol, ipAddresses, remoteVMs, macAddresses, localPorts, remotePorts, priority, applyNow);
         }
 
         public bool ChangeRule(Guid ruleId, string name, string description, RuleAction? action, TrafficDirection? type, ProtocolName? protocol,

@@ -60,10 +60,10 @@ namespace LorreTro.VirtualFirewall.Stubs
         }
 
         public void AddIPRule(Guid vmId, Guid ruleId, string name, string description, RuleAction action, TrafficDirection type, ProtocolName protocol,
-            List<IPAddressEndpoint> ipAddresses, Collection<Guid> remoteVMs, List<MACAddressEndpoint> macAddresses, List<Port> localPorts, List<Port> remotePorts, bool applyNow)
+            List<IPAddressEndpoint> ipAddresses, Collection<Guid> remoteVMs, List<MACAddressEndpoint> macAddresses, List<Port> localPorts, List<Port> remotePorts, int priority, bool applyNow)
         {
             Rule rule = new Rule { Id = ruleId == Guid.Empty ? Guid.NewGuid() : ruleId, VMId = vmId, Name = name, Description = description, Action = action, Type = type,
-                Protocol = protocol, IPAddresses = ipAddresses, RemoteVMs = remoteVMs, MACAddresses = macAddresses, LocalPorts = localPorts, RemotePorts = remotePorts };
+                Protocol = protocol, IPAddresses = ipAddresses, RemoteVMs = remoteVMs, MACAddresses = macAddresses, LocalPorts = localPorts, RemotePorts = remotePorts, Priority = priority };
             _rules[rule.Id] = rule;
         }
 

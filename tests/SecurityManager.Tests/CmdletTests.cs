@@ -130,6 +130,9 @@ namespace SecurityManager.Tests
         public void SetVMSettingsChangesOnlyTheGivenField()
         {
             Assert.Equal("7 10000 Blocked", Text("Set-VMSettings -VMId " + Build01 + " -LogRetentionDays 7; $s = Get-VMSettings -VMId " + Build01 + "; \"$($s.LogRetentionDays) $($s.LogRecordsCount) $($s.LogLevel)\""));
+            Assert.Equal("7 1000 0", Text("Set-VMSettings -VMId " + Build01 + " -RecvBW 1000; $s = Get-VMSettings -VMId " + Build01 + "; \"$($s.LogRetentionDays) $($s.RecvBW) $($s.SendBW)\""));
+            Assert.Equal("1 2 All 3 4 5 6", Text("Set-VMSettings -VMId " + Files01 + " -LogRetentionDays 1 -LogRecordsCount 2 -LogLevel All -RecvBW 3 -SendBW 4 -IDSRetentionDays 5 -IDSRecordsCount 6; $s = Get-VMSettings -VMId " + Files01 + "; " +
+                "\"$($s.LogRetentionDays) $($s.LogRecordsCount) $($s.LogLevel) $($s.RecvBW) $($s.SendBW) $($s.IDSRetentionDays) $($s.IDSRecordsCount)\""));
         }
 
         [Fact]
@@ -147,8 +150,8 @@ namespace SecurityManager.Tests
         [Fact]
         public void AddIPRuleShowsInGetRules()
         {
-            Assert.Equal("Block TCP 80 443 8000-8080 10.0.0.5 10.0.0.6", Text("Add-IPRule -VMId " + Web01 + " -RuleId 0a000000-0000-0000-0000-000000000001 -Action Block -Protocol TCP -LocalPorts '80,443,8000-8080' -IPAddresses '10.0.0.5,10.0.0.6'; " +
-                "$r = Get-Rules -VMId " + Web01 + " | Where-Object Id -eq 0a000000-0000-0000-0000-000000000001; \"$($r.Action) $($r.Protocol) $($r.LocalPorts) $($r.IPAddresses)\""));
+            Assert.Equal("Block TCP 80 443 8000-8080 10.0.0.5 10.0.0.6 7", Text("Add-IPRule -VMId " + Web01 + " -RuleId 0a000000-0000-0000-0000-000000000001 -Action Block -Protocol TCP -LocalPorts '80,443,8000-8080' -IPAddresses '10.0.0.5,10.0.0.6' -Priority 7; " +
+                "$r = Get-Rules -VMId " + Web01 + " | Where-Object Id -eq 0a000000-0000-0000-0000-000000000001; \"$($r.Action) $($r.Protocol) $($r.LocalPorts) $($r.IPAddresses) $($r.Priority)\""));
         }
 
         [Fact]

@@ -45,7 +45,7 @@ namespace LorreTro.CommonHelpers.CommonData
     }
 
     /// <summary>
-    /// The filtering log settings of a virtual machine
+    /// The filtering log, bandwidth and intrusion detection settings of a virtual machine
     /// </summary>
     public class VMSettings
     {
@@ -54,6 +54,14 @@ namespace LorreTro.CommonHelpers.CommonData
         public int LogRecordsCount { get; set; }
 
         public LogLevel LogLevel { get; set; }
+
+        public ulong RecvBW { get; set; }
+
+        public ulong SendBW { get; set; }
+
+        public int IDSRetentionDays { get; set; }
+
+        public int IDSRecordsCount { get; set; }
     }
 
     /// <summary>

@@ -188,7 +188,7 @@ namespace LorreTro.VirtualFirewall.vFWPowershellAPI.Cmdlets
           TrafficDirection? trafficDirection = Type;
 
           if (client.ChangeRule(Id, Name, Description, _ruleAction, trafficDirection, string.IsNullOrEmpty(Protocol) ? null : (ProtocolName?)Enum.Parse(typeof(ProtocolName), Protocol),
-            IPAddressEndpoint.ParseAddresses(IPAddresses), RemoteVMs, MACAddressEndpoint.ParseMACAddresses(MACAddresses), Port.ParsePorts(LocalPorts), Port.ParsePorts(RemotePorts), Priority, true))
+            IPAddressEndpoint.ParseAddresses(IPAddresses), RemoteVMs, MACAddressEndpoint.ParseMACAddresses(MACAddresses), Port.ParsePorts(LocalPorts), Port.ParsePorts(RemotePorts), Priority, ApplyNow))
                 WriteVerbose(string.Format("Rule {0} changed successfully.", Id));
             else
                 WriteVerbose(string.Format("Failed to change rule {0}.", Id));

@@ -42,6 +42,10 @@ namespace LorreTro.VirtualFirewall.vFWPowershellAPI.Cmdlets
                 settings.LogRetentionDays = this.LogRetentionDays.Value;
                 settings.LogRecordsCount = this.LogRecordsCount.Value;
                 settings.LogLevel = this.LogLevel.Value;
+                settings.RecvBW = this.RecvBW.Value;
+                settings.SendBW = this.SendBW.Value;
+                settings.IDSRetentionDays = this.IDSRetentionDays.Value;
+                settings.IDSRecordsCount = this.IDSRecordsCount.Value;
             }
             else
             {
@@ -49,6 +53,10 @@ namespace LorreTro.VirtualFirewall.vFWPowershellAPI.Cmdlets
                 if (this.LogRetentionDays != null) settings.LogRetentionDays = this.LogRetentionDays.Value;
                 if (this.LogRecordsCount != null) settings.LogRecordsCount = this.LogRecordsCount.Value;
                 if (this.LogLevel != null) settings.LogLevel = this.LogLevel.Value;
+                if (this.RecvBW != null) settings.RecvBW = this.RecvBW.Value;
+                if (this.SendBW != null) settings.SendBW = this.SendBW.Value;
+                if (this.IDSRetentionDays != null) settings.IDSRetentionDays = this.IDSRetentionDays.Value;
+                if (this.IDSRecordsCount != null) settings.IDSRecordsCount = this.IDSRecordsCount.Value;
             }
 
             client.SetVMSettings(VMId, settings);
