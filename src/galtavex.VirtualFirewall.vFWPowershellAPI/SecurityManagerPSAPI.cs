@@ -9,7 +9,7 @@ namespace LorreTro.VirtualFirewall.vFWPowershellAPI
     [RunInstaller(true)]
     public class SecurityManagerPSAPI : PSSnapIn
     {
-        #region PowershellSnapIn Interface Operarations
+        #region PowershellSnapIn Interface Operations
         /// <summary>
         /// Returns the name of this PowerShell snap-in or console file. This name needs to be unique. Typically names are chosen to be very names to avoid collisions with other products.
         /// <remarks>

@@ -185,9 +185,7 @@ namespace LorreTro.VirtualFirewall.vFWPowershellAPI.Cmdlets
 
         protected override void ProcessRequest(WCFClient client)
         {
-          TrafficDirection? trafficDirection = Type;
-
-          if (client.ChangeRule(Id, Name, Description, _ruleAction, trafficDirection, string.IsNullOrEmpty(Protocol) ? null : (ProtocolName?)Enum.Parse(typeof(ProtocolName), Protocol),
+          if (client.ChangeRule(Id, Name, Description, _ruleAction, Type, string.IsNullOrEmpty(Protocol) ? null : (ProtocolName?)Enum.Parse(typeof(ProtocolName), Protocol),
             IPAddressEndpoint.ParseAddresses(IPAddresses), RemoteVMs, MACAddressEndpoint.ParseMACAddresses(MACAddresses), Port.ParsePorts(LocalPorts), Port.ParsePorts(RemotePorts), Priority, ApplyNow))
                 WriteVerbose(string.Format("Rule {0} changed successfully.", Id));
             else

@@ -13,7 +13,7 @@ namespace LorreTro.VirtualFirewall.vFWPowershellAPI.Cmdlets
 {
     public abstract class VFWCmdletBase : PSCmdlet
     {
-        protected IEnumerable<WCFClient> GetWCFClents()
+        protected IEnumerable<WCFClient> GetWCFClients()
         {
             var hosts = GetAllHostConnectionSettings();
             return hosts.Select(o => new WCFClient(o));
@@ -26,8 +26,8 @@ namespace LorreTro.VirtualFirewall.vFWPowershellAPI.Cmdlets
 
         private string GetServiceConfigPath()
         {
-            string driverDir = Path.GetDirectoryName(typeof(SecurityManagerPSAPI).Assembly.Location);
-            return Path.Combine(driverDir, "galtavex.VirtualFirewall.Manager.exe.config");
+            string moduleDir = Path.GetDirectoryName(typeof(SecurityManagerPSAPI).Assembly.Location);
+            return Path.Combine(moduleDir, "galtavex.VirtualFirewall.Manager.exe.config");
         }
 
         protected WCFClient GetGlobalWCFClient()
@@ -56,7 +56,7 @@ namespace LorreTro.VirtualFirewall.vFWPowershellAPI.Cmdlets
 
         protected HostConnectionSettings GetHostForVM(Guid vmId)
         {
-            HostConnectionSettings targetHost = null; ;
+            HostConnectionSettings targetHost = null;
 
             var hostSettings = GetAllHostConnectionSettings();
             foreach (var hostSetting in hostSettings)
@@ -103,7 +103,7 @@ namespace LorreTro.VirtualFirewall.vFWPowershellAPI.Cmdlets
             {
                 if (SupportGlobalId())
                 {
-                    IEnumerable<WCFClient> clients = GetWCFClents();
+                    IEnumerable<WCFClient> clients = GetWCFClients();
                     foreach (var client in clients)
                     {
                         this.ProcessRequest(client);
@@ -128,7 +128,7 @@ namespace LorreTro.VirtualFirewall.vFWPowershellAPI.Cmdlets
 
             if (SupportGlobalId())
             {
-                var clients = GetWCFClents();
+                var clients = GetWCFClients();
                 foreach (var client in clients)
                 {
                     this.ProcessRequest(client);

@@ -14,7 +14,7 @@ namespace LorreTro.VirtualFirewall.vFWPowershellAPI.Cmdlets
         protected override void ProcessRecord()
         {
             WCFClient foundClient = null;
-            var clients = GetWCFClents();
+            var clients = GetWCFClients();
             foreach (var client in clients)
             {
                 Rule rule = client.GetVMRule(Id);
