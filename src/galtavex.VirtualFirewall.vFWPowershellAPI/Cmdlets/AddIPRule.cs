@@ -121,7 +121,7 @@ namespace LorreTro.VirtualFirewall.vFWPowershellAPI.Cmdlets
             }
 
             client.AddIPRule(VMId, RuleId, Name, Description, Action, Type, (CommonNames.ProtocolName)Enum.Parse(typeof(CommonNames.ProtocolName), Protocol), IPAddressEndpoint.ParseAddresses(IPAddresses),
-                RemoteVMs, null, Port.ParsePorts(LocalPorts), Port.ParsePorts(RemotePorts), Priority, true);
+                RemoteVMs, null, Port.ParsePorts(LocalPorts), Port.ParsePorts(RemotePorts), Priority, _applyNow);
         }
     }
 }
